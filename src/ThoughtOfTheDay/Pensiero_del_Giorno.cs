@@ -8,6 +8,8 @@ using System.Text;
 using System.Diagnostics;
 using System.Reflection;
 
+[ assembly: ThoughtOfTheDay.Label( "Pensiero del giorno" ) ]
+
 namespace ThoughtOfTheDay
 {
 	[ AttributeUsage( AttributeTargets.Assembly ) ] 
@@ -201,7 +203,7 @@ namespace ThoughtOfTheDay
 		private void LoadThoughts()
 		{
 			// inizio caricamento frasi
-			string FullPath = Process.GetCurrentProcess().MainModule.FileName; 
+			string FullPath = Application.ExecutablePath; 
 			try
 			{
 				// frasi.txt must sit in the same folder as the running executable.
@@ -382,7 +384,7 @@ namespace ThoughtOfTheDay
 
 		private void RunAtStartupMenuItem_Click(object sender , System.EventArgs e)
 		{
-			string FullPath = Process.GetCurrentProcess().MainModule.FileName; 
+			string FullPath = Application.ExecutablePath; 
 			try
 			{
 				RegistryKey key = Registry.CurrentUser.OpenSubKey( "Software\\Microsoft\\Windows\\CurrentVersion\\Run" , true );
