@@ -57,7 +57,8 @@ namespace Pensiero_del_Giorno.Tests
 					Call( next, "OnClick", EventArgs.Empty );
 					shown[ i ] = Get<TextBox>( form, "thoughtBox" ).Text;
 				}
-				Assert.All( shown, text => Assert.Contains( text, Thoughts() ) );
+				string[] thoughts = Thoughts();
+				Assert.All( shown, text => Assert.Contains( text, thoughts ) );
 				Assert.True( shown.Distinct().Count() > 1 );
 			}
 		}
