@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -71,25 +72,33 @@ namespace Pensiero_del_Giorno.Tests
 			Assert.True( form.IsDisposed );
 		}
 
+		// Opens the Run key afresh: Mono drops a key's cached values for every holder when the
+		// program closes its own handle.
+		private static object RunValue()
+		{
+			using( RegistryKey run = Registry.CurrentUser.CreateSubKey( RunKey ) )
+				return run.GetValue( "PensieroDelGiorno" );
+		}
+
 		[Fact]
 		public void RunAtStartupTogglesTheRunValue()
 		{
 			using( RegistryKey run = Registry.CurrentUser.CreateSubKey( RunKey ) )
+				run.DeleteValue( "PensieroDelGiorno", false );
 			using( ThoughtForm form = new ThoughtForm() )
 			{
-				run.DeleteValue( "PensieroDelGiorno", false );
 				ContextMenu menu = Get<ContextMenu>( form, "contextMenu" );
 				MenuItem item = Get<MenuItem>( form, "runAtStartupMenuItem" );
 
 				Call( menu, "OnPopup", EventArgs.Empty );
 				Assert.False( item.Checked );
 				item.PerformClick();
-				Assert.Equal( Application.ExecutablePath, run.GetValue( "PensieroDelGiorno" ) );
+				Assert.Equal( Application.ExecutablePath, RunValue() );
 
 				Call( menu, "OnPopup", EventArgs.Empty );
 				Assert.True( item.Checked );
 				item.PerformClick();
-				Assert.Null( run.GetValue( "PensieroDelGiorno" ) );
+				Assert.Null( RunValue() );
 			}
 		}
 
@@ -114,8 +123,9 @@ namespace Pensiero_del_Giorno.Tests
 			}
 		}
 
-		[Fact]
-		public void MissingThoughtsFileWarnsAndShowsNothing()
+		// Runs start with frasi.txt holding the given lines (none: no file), closing any warning box;
+		// returns the warning's title, or null if none was shown.
+		private static string StartWithThoughtsFile( string[] lines, Action<ThoughtForm> check )
 		{
 			string warning = null;
 			Timer closer = new Timer { Interval = 50 };
@@ -130,16 +140,37 @@ namespace Pensiero_del_Giorno.Tests
 			File.Move( ThoughtsFile, ThoughtsFile + ".bak" );
 			try
 			{
+				if( lines != null )
+					File.WriteAllLines( ThoughtsFile, lines, Encoding.UTF7 );
 				closer.Start();
 				using( ThoughtForm form = new ThoughtForm() )
-					Assert.Equal( "", Get<TextBox>( form, "thoughtBox" ).Text );
-				Assert.NotNull( warning );
+					check( form );
+				return warning;
 			}
 			finally
 			{
 				closer.Dispose();
+				File.Delete( ThoughtsFile );
 				File.Move( ThoughtsFile + ".bak", ThoughtsFile );
 			}
+		}
+
+		[Fact]
+		public void MissingThoughtsFileWarnsAndShowsNothing()
+		{
+			Assert.NotNull( StartWithThoughtsFile( null, form => Assert.Equal( "", Get<TextBox>( form, "thoughtBox" ).Text ) ) );
+		}
+
+		[Fact]
+		public void StartLoadsMoreThanFiveHundredThoughts()
+		{
+			string[] thoughts = Enumerable.Range( 1, 600 ).Select( n => "Pensiero numero " + n ).ToArray();
+			string warning = StartWithThoughtsFile( new[] { "Titolo" }.Concat( thoughts ).ToArray(), form =>
+			{
+				Assert.Contains( Get<TextBox>( form, "thoughtBox" ).Text, thoughts );
+				Assert.Equal( 600, Get<int>( form, "thoughtCount" ) );
+			} );
+			Assert.Null( warning );
 		}
 
 		[Fact]
@@ -148,6 +179,7 @@ namespace Pensiero_del_Giorno.Tests
 			using( ThoughtForm form = new ThoughtForm() )
 			{
 				AboutForm shown = null;
+				Image logo = null;
 				bool closedByChiudi = true;
 				Timer presser = new Timer { Interval = 50 };
 				presser.Tick += delegate
@@ -158,6 +190,7 @@ namespace Pensiero_del_Giorno.Tests
 					if( shown == null )
 					{
 						shown = about;
+						logo = Get<PictureBox>( about, "logoPicture" ).Image;
 						Get<Button>( about, "closeButton" ).PerformClick();
 					}
 					else
@@ -172,9 +205,8 @@ namespace Pensiero_del_Giorno.Tests
 				presser.Dispose();
 
 				Assert.NotNull( shown );
-				Assert.NotNull( Get<PictureBox>( shown, "logoPicture" ).Image );
+				Assert.NotNull( logo );
 				Assert.True( closedByChiudi );
-				shown.Dispose();
 			}
 		}
 

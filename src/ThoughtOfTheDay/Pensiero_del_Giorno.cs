@@ -40,7 +40,7 @@ namespace ThoughtOfTheDay
 		private System.Windows.Forms.MenuItem runAtStartupMenuItem;
 		private System.Drawing.Bitmap barBitmap;
 		/// <summary>
-		/// Holds at most 500 stored lines; LoadThoughts fills slots 0 to thoughtCount - 1.
+		/// Starts with 500 slots; LoadThoughts doubles it when full and fills slots 0 to thoughtCount - 1.
 		/// </summary>
 		private string [] thoughts = new string[500];
 		private int thoughtCount;
@@ -221,6 +221,8 @@ namespace ThoughtOfTheDay
 							LetturaStr = SR.ReadLine();
 							if ( LetturaStr != null )
 							{
+								if ( i == thoughts.Length )
+									Array.Resize( ref thoughts , i * 2 );
 								thoughts[ i ] = LetturaStr;
 								i++;
 							}
@@ -362,8 +364,8 @@ namespace ThoughtOfTheDay
 
 		private void AboutMenuItem_Click(object sender , System.EventArgs e)
 		{
-			global::Dialogs.AboutForm f = new global::Dialogs.AboutForm();
-			f.ShowDialog();
+			using( global::Dialogs.AboutForm f = new global::Dialogs.AboutForm() )
+				f.ShowDialog();
 		}
 
 		private void ContextMenu_Popup(object sender , System.EventArgs e)
@@ -371,6 +373,7 @@ namespace ThoughtOfTheDay
 			string path;
 			RegistryKey key = Registry.CurrentUser.OpenSubKey( "Software\\Microsoft\\Windows\\CurrentVersion\\Run" ,false );
 			string temp = (string) key.GetValue( "PensieroDelGiorno" );
+			key.Close();
 			path = temp;
 			// Counts as enabled only if the value exists and names an existing file; the value is
 			// the bare path written by RunAtStartupMenuItem_Click.
@@ -387,13 +390,15 @@ namespace ThoughtOfTheDay
 			string FullPath = Application.ExecutablePath; 
 			try
 			{
-				RegistryKey key = Registry.CurrentUser.OpenSubKey( "Software\\Microsoft\\Windows\\CurrentVersion\\Run" , true );
-				// Checked reflects the registry as read in ContextMenu_Popup, so the click writes
-				// the opposite state; Checked itself is left for the next Popup to refresh.
-				if ( this.runAtStartupMenuItem.Checked == true )
-					key.DeleteValue( "PensieroDelGiorno" );
-				else
-					key.SetValue( "PensieroDelGiorno" , FullPath );
+				using( RegistryKey key = Registry.CurrentUser.OpenSubKey( "Software\\Microsoft\\Windows\\CurrentVersion\\Run" , true ) )
+				{
+					// Checked reflects the registry as read in ContextMenu_Popup, so the click writes
+					// the opposite state; Checked itself is left for the next Popup to refresh.
+					if ( this.runAtStartupMenuItem.Checked == true )
+						key.DeleteValue( "PensieroDelGiorno" );
+					else
+						key.SetValue( "PensieroDelGiorno" , FullPath );
+				}
 			}
 			catch
 			{
