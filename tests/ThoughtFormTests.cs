@@ -123,8 +123,8 @@ namespace Pensiero_del_Giorno.Tests
 			}
 		}
 
-		// Runs start with frasi.txt holding the given lines (none: no file), closing any warning box;
-		// returns the warning's title, or null if none was shown.
+		// Starts the form with frasi.txt holding the given lines (null: no file), closing any warning
+		// box; returns the warning's title, or null if none was shown.
 		private static string StartWithThoughtsFile( string[] lines, Action<ThoughtForm> check )
 		{
 			string warning = null;
