@@ -370,14 +370,12 @@ namespace ThoughtOfTheDay
 
 		private void ContextMenu_Popup(object sender , System.EventArgs e)
 		{
-			string path;
 			RegistryKey key = Registry.CurrentUser.OpenSubKey( "Software\\Microsoft\\Windows\\CurrentVersion\\Run" ,false );
-			string temp = (string) key.GetValue( "PensieroDelGiorno" );
+			string path = (string) key.GetValue( "PensieroDelGiorno" );
 			key.Close();
-			path = temp;
 			// Counts as enabled only if the value exists and names an existing file; the value is
 			// the bare path written by RunAtStartupMenuItem_Click.
-			if ( temp == null || !File.Exists( path ) )
+			if ( path == null || !File.Exists( path ) )
 			{
 				this.runAtStartupMenuItem.Checked = false;
 				return;
