@@ -400,9 +400,9 @@ namespace ThoughtOfTheDay
 			}
 			catch
 			{
-				MessageBox.Show( System.Convert.ToString( "Impossibile scrivere le informazioni necessarie nel registro di sistema.    \n" ) +
-					System.Convert.ToString( "Controllare di disporre del permesso di scrittura." ),
-					System.Convert.ToString( "Impossibile salvare le impostazioni:" ) ,
+				MessageBox.Show( "Impossibile scrivere le informazioni necessarie nel registro di sistema.    \n" +
+					"Controllare di disporre del permesso di scrittura.",
+					"Impossibile salvare le impostazioni:" ,
 					MessageBoxButtons.OK , MessageBoxIcon.Warning );
 			}
 		}
